@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public partial class LookAt : MonoBehaviour {
+    public LookAt() {
+    }
+
+    /// <summary>
+    /// Throws if no active object named LookAtMe exists at start.
+    /// </summary>
+    public virtual void Start() => target = GameObject.Find("LookAtMe").transform;
+
+    public virtual void Update() => transform.LookAt(target);
+
+    public virtual void Main() {
+    }
+}
