@@ -103,9 +103,10 @@ public class PlayerAttack : MonoBehaviour {
 
     void HandleCollision(Collider collision) {
         // A hit needs the target's "ai" child on the same layer as this hitbox's parent, which
-        // means the same colour. Player-tagged objects must have an "ai" child.
-        if(collision.transform.tag == "Player" && collision.transform.Find("ai").gameObject.layer == transform.parent.gameObject.layer) { 
-            canhit = true;
+        // means the same colour, so a switch away while inside clears it again. Player-tagged objects
+        // must have an "ai" child.
+        if(collision.transform.tag == "Player") { 
+            canhit = collision.transform.Find("ai").gameObject.layer == transform.parent.gameObject.layer;
         }
     }
 

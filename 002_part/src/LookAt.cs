@@ -3,6 +3,8 @@ using UnityEngine;
 
 [Serializable]
 public partial class LookAt : MonoBehaviour {
+    public Transform target;
+
     public LookAt() {
     }
 
