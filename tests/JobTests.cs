@@ -92,7 +92,7 @@ public class JobTests {
 				Transform torso = robot.transform.Find("Robot").Find("robot_Torso");
 				Assert.Equal(layer, torso.gameObject.layer);
 				Assert.Equal(tints[layer - 8], torso.renderer.materials[1].color);
-				Assert.True(robot.transform.position.y >= 14);
+				Assert.True(robot.transform.position.y >= 15);
 			}
 		}
 		Assert.Equal(robots.Length, robots.Select(r => r.transform.Find("Robot").Find("robot_Torso").renderer.materials[1]).Distinct().Count());
