@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour {
 
-	public enum EaseType { linear, easeInQuad, easeOutQuad }
+	public enum EaseType { easeInQuad, easeOutQuad }
 
 	Hashtable args;
 	bool move;
