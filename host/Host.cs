@@ -66,6 +66,8 @@ public static class Host {
 		menu.Player2Text = Text("Player2Text");
 		menu.StartText = Text("StartText");
 		menu.StartText2 = Text("StartText2");
+		menu.StartText.text = "Press Start";
+		menu.StartText2.text = "Press Start";
 		menu.Player1Bulb = Paint(new GameObject("Player1Bulb"), new Color(0.3f, 0.3f, 0.3f), new Color(0, 0.5f, 1)).gameObject;
 		menu.Player2Bulb = Paint(new GameObject("Player2Bulb"), new Color(0.3f, 0.3f, 0.3f), new Color(1, 0, 0)).gameObject;
 		menu.Player1BulbLight = new GameObject("Player1BulbLight");

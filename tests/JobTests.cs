@@ -64,9 +64,14 @@ public class JobTests {
 		Assert.Equal("Self-Illumin/VertexLit", GameObject.Find("Player1Bulb").renderer.materials[1].shader.name);
 		Assert.DoesNotContain("scene game", shown);
 		Assert.Null(Find("StartText"));
-		Assert.Contains("text Player2Text: Ready", Play("Blue1"));
+		Assert.Contains("text Player2Text: Ready\ntext StartText: Press Start", Play("Blue1"));
 		Assert.NotNull(Find("StartText"));
-		Assert.Contains("scene game", Play("Start"));
+		// A second press cancels: the bulb goes dark, Ready and the prompt go, and Start waits.
+		Assert.Contains("text Player1Text: \ntext StartText: \n", Play("Blue0"));
+		Assert.Equal("Diffuse", GameObject.Find("Player1Bulb").renderer.materials[1].shader.name);
+		Assert.Null(Find("Player1BulbLight"));
+		Assert.DoesNotContain("scene game", Play("Start"));
+		Assert.Contains("scene game", Play("Blue0", "Start"));
 		Host.Start();
 		Assert.Contains("scene Credits", Play("Back"));
 	}
@@ -124,6 +129,15 @@ public class JobTests {
 		Play("Horizontal0=1", "wait 1");
 		Assert.Equal(x + 3.5f * 31 / 30, player.position.x, 3);
 		Assert.True(Vector3.Distance(Vector3.right, player.Find("Model").forward) < 0.01f);
+		// Any waypoint may be the spawn, the last one too.
+		bool last = false;
+		for (int round = 0; round < 40 && !last; round++) {
+			Host.Start();
+			Play("Blue0", "Blue1", "Start");
+			Vector3 spawn = Find("Waypoint5").position;
+			last = new[] { Find("PlayerPrefab1"), Find("PlayerPrefab2") }.Any(p => p.position.x == spawn.x && p.position.z == spawn.z);
+		}
+		Assert.True(last);
 	}
 
 	[Fact]

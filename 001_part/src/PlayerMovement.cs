@@ -49,7 +49,7 @@ public class PlayerMovement : MonoBehaviour {
 		//Assign myself a random z position(in effect though it's the y axis)
 		//Each waypoint will act as a lane setter, each waypoint will have a different y and total separate coordinates, so each player can start off in some lane
 		GameObject[] _waypoints = GameObject.FindGameObjectsWithTag("Waypoint");
-		int _index = Random.Range(0, _waypoints.Length-1);
+		int _index = Random.Range(0, _waypoints.Length);
 		
 		// Spawns above a waypoint's x and z. Start then drops the player to y 0.19.
 		transform.position = new Vector3(_waypoints[_index].transform.position.x, Random.Range(9,15), _waypoints[_index].transform.position.z);

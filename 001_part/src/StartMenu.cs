@@ -17,12 +17,16 @@ public class StartMenu : MonoBehaviour {
 
     Color SaveRedLight;
     Color SaveBlueLight;
+    string SaveStartText, SaveStartText2;
 
 	// Use this for initialization
 	void Start () 
     {
         StartText.gameObject.SetActive(false);
         StartText2.gameObject.SetActive(false);
+        // The prompt as the scene holds it, shown again whenever both players are ready.
+        SaveStartText = StartText.text;
+        SaveStartText2 = StartText2.text;
 
         // The lit colours must be saved from materials[1] before the lines below overwrite it with
         // the materials[0] colour. Otherwise there is nothing to restore when a player readies.
@@ -55,11 +59,12 @@ public class StartMenu : MonoBehaviour {
             {
                 Player1Ready = !Player1Ready;
                 AudioManager.instance.selectbulb.Play();
-                // The saved lit colour and the self-illuminating shader switch the bulb back on.
-                Player1Bulb.renderer.materials[1].color = SaveBlueLight;
-                Player1Bulb.renderer.materials[1].shader = Shader.Find("Self-Illumin/VertexLit");
-                Player1BulbLight.SetActive(true);
-                Player1Text.text = "Ready";
+                // The saved lit colour and the self-illuminating shader switch the bulb back on; a
+                // second press sets it dark again as Start did.
+                Player1Bulb.renderer.materials[1].color = Player1Ready ? SaveBlueLight : Player1Bulb.renderer.materials[0].color;
+                Player1Bulb.renderer.materials[1].shader = Shader.Find(Player1Ready ? "Self-Illumin/VertexLit" : "Diffuse");
+                Player1BulbLight.SetActive(Player1Ready);
+                Player1Text.text = Player1Ready ? "Ready" : string.Empty;
             }
                 
             //Player 2
@@ -67,10 +72,10 @@ public class StartMenu : MonoBehaviour {
             {
                 Player2Ready = !Player2Ready;
                 AudioManager.instance.selectbulb.Play();
-                Player2Bulb.renderer.materials[1].color = SaveRedLight;
-                Player2Bulb.renderer.materials[1].shader = Shader.Find("Self-Illumin/VertexLit");
-                Player2BulbLight.SetActive(true);
-                Player2Text.text = "Ready";
+                Player2Bulb.renderer.materials[1].color = Player2Ready ? SaveRedLight : Player2Bulb.renderer.materials[0].color;
+                Player2Bulb.renderer.materials[1].shader = Shader.Find(Player2Ready ? "Self-Illumin/VertexLit" : "Diffuse");
+                Player2BulbLight.SetActive(Player2Ready);
+                Player2Text.text = Player2Ready ? "Ready" : string.Empty;
             }
                
 
@@ -80,6 +85,8 @@ public class StartMenu : MonoBehaviour {
             {
                 StartText.gameObject.SetActive(true);
                 StartText2.gameObject.SetActive(true);
+                StartText.text = SaveStartText;
+                StartText2.text = SaveStartText2;
 
                 if (Input.GetButtonDown("Start"))
                 {
