@@ -2,11 +2,8 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class LookAt : MonoBehaviour {
+public class LookAt : MonoBehaviour {
     public Transform target;
-
-    public LookAt() {
-    }
 
     /// <summary>
     /// Throws if no active object named LookAtMe exists at start.
