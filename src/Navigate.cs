@@ -32,9 +32,9 @@ public class Navigate : MonoBehaviour {
 		// Picks 2 to 4 distinct waypoints, since the upper bound is exclusive. There must be at
 		// least 4 tagged Waypoints, or the index draw fails.
 		int _waypointlength = Random.Range (2, 5);
-		List<UnityEngine.GameObject > templist = new List<UnityEngine.GameObject>();
+		List<GameObject> templist = new List<GameObject>();
 		
-		foreach ( UnityEngine.GameObject _point in GameObject.FindGameObjectsWithTag( "Waypoint" ) )
+		foreach ( GameObject _point in GameObject.FindGameObjectsWithTag( "Waypoint" ) )
 			templist.Add( _point );
 		
 		for(int x = 0; x < _waypointlength;x++){
@@ -55,7 +55,7 @@ public class Navigate : MonoBehaviour {
 
 	private void StartNav(){
 		if (waypoints.Count > 0){
-			nav = gameObject.AddComponent<NavMeshAgent>() as NavMeshAgent;
+			nav = gameObject.AddComponent<NavMeshAgent>();
 			// Integer Random.Range, so the speed is 2, 3 or 4.
 			nav.speed = Random.Range(2, 5);
 			
