@@ -122,9 +122,7 @@ public class PlayerMovement : MonoBehaviour {
 			
 			animator.SetFloat("Speed", cc.velocity.magnitude);
 			
-			CharacterController _c = GetComponent("CharacterController") as CharacterController;
-
-			_c.Move ( m_Velocity );													//Move according to velocity
+			cc.Move ( m_Velocity );													//Move according to velocity
 
 			//Make Player Turn From Movement Axis'
 			float step = RotateSpeed * Time.deltaTime;
