@@ -170,12 +170,10 @@ public class Game : MonoBehaviour {
 	
 		// The victim is decided by the name of the look-at target's parent.
 		if (_killlookat.parent.gameObject.name == "PlayerPrefab1"){
-			TextMesh text1 = GameObject.Find("ResultText1").GetComponent<TextMesh>();
-			text1.text = "You got Hacked!";
+			GameObject.Find("ResultText1").GetComponent<TextMesh>().text = "You got Hacked!";
 			
 		}else{
-			TextMesh text2 = GameObject.Find("ResultText2").GetComponent<TextMesh>();
-			text2.text = "You got Hacked!";
+			GameObject.Find("ResultText2").GetComponent<TextMesh>().text = "You got Hacked!";
 		}
 		// Only the crowd whose colour matches player1's current colour is shown. That colour is
 		// read from the layer SwitchState gives the "ai" child.
