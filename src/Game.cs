@@ -215,11 +215,11 @@ public class Game : MonoBehaviour {
 		// Moves the camera to 5 units short of the target along its view line. For example, at
 		// distance 12 it travels 7.
 		float distance = Vector3.Distance ( _killlookat.position, killcam.transform.position ) ;
-		Vector3 _temp =killcam.transform.forward * (distance-5);
-		Debug.DrawRay(killcam.transform.position , _temp , Color.green , 10);
-		iTween.MoveTo(killcam,iTween.Hash("position", killcam.transform.position + _temp, "time", 1.5f, "delay", 0.25f, "easetype", iTween.EaseType.easeInQuad));
+		Vector3 _move =killcam.transform.forward * (distance-5);
+		Debug.DrawRay(killcam.transform.position , _move , Color.green , 10);
+		iTween.MoveTo(killcam,iTween.Hash("position", killcam.transform.position + _move, "time", 1.5f, "delay", 0.25f, "easetype", iTween.EaseType.easeInQuad));
 		// Both cameras are sent to the point computed from killcam.
-		iTween.MoveTo(killcam2,iTween.Hash("position", killcam.transform.position + _temp, "time", 1.5f, "delay", 0.25f, "easetype", iTween.EaseType.easeInQuad));
+		iTween.MoveTo(killcam2,iTween.Hash("position", killcam.transform.position + _move, "time", 1.5f, "delay", 0.25f, "easetype", iTween.EaseType.easeInQuad));
 		// Used only as a 2 s timer that fires KillAnim after the 0.25 s delay and 1.5 s camera
 		// move have finished.
 		iTween.ValueTo(gameObject, iTween.Hash("from", 1, "to", 2, "onupdate", "UpdateTween", "oncomplete", "KillAnim", "time", 2f));
