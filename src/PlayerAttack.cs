@@ -41,9 +41,9 @@ public class PlayerAttack : MonoBehaviour {
 		ChargeBar2.transform.localScale = new Vector3(ChargeBar2.transform.localScale.x,0,ChargeBar2.transform.localScale.z);
 
 		if (MyControls.PlayerIndex == 0){
-			RenTexAnim = gamescript.Player1RenderTextureObject.GetComponent("Animator") as Animator;	
+			RenTexAnim = gamescript.Player1RenderTextureObject.GetComponent<Animator>();	
 		}else{
-			RenTexAnim = gamescript.Player2RenderTextureObject.GetComponent("Animator") as Animator;
+			RenTexAnim = gamescript.Player2RenderTextureObject.GetComponent<Animator>();
 		}
 	}
 

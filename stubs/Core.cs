@@ -103,10 +103,6 @@ namespace UnityEngine {
 			return components.OfType<T>().FirstOrDefault();
 		}
 
-		public Component GetComponent (string type) {
-			return components.FirstOrDefault(c => c.GetType().Name == type);
-		}
-
 		public T AddComponent<T> () where T : Component, new() {
 			T component = new T();
 			Attach(component);
@@ -152,10 +148,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T> () {
 			return gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent (string type) {
-			return gameObject.GetComponent(type);
 		}
 	}
 
